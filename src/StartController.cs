@@ -100,10 +100,10 @@ namespace Kommune247.Controllers
 
         private static string GetFullSiteRoot(bool includeApplicationPath = true)
         {
-            string url = HttpContext.Current.Request.Url.Scheme + "://" +
-                   HttpContext.Current.Request.Url.Host +
-                   (HttpContext.Current.Request.Url.IsDefaultPort ? string.Empty : ":" + HttpContext.Current.Request.Url.Port) +
-                   (includeApplicationPath ? HttpContext.Current.Request.ApplicationPath : null);
+            string url = System.Web.HttpContext.Current.Request.Url.Scheme + "://" +
+                   System.Web.HttpContext.Current.Request.Url.Host +
+                   (System.Web.HttpContext.Current.Request.Url.IsDefaultPort ? string.Empty : ":" + System.Web.HttpContext.Current.Request.Url.Port) +
+                   (includeApplicationPath ? System.Web.HttpContext.Current.Request.ApplicationPath : null);
 
             // Remove the end / if it exists.
             if (url.EndsWith("/")) url = url.Remove(url.Length - 1, 1);

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Kommune247.MvcApplication" Language="C#" %>
