@@ -115,10 +115,11 @@ namespace Kommune247.Controllers
         /// </summary>
         /// <param name="customerId"></param>
         /// <param name="formId"></param>
-        public void Pdf(string customerId, string formId)
+        public ActionResult Pdf(string customerId, string formId)
         {
             ViewBag.customerId = customerId;
             ViewBag.formId = formId;
+            return View("Pdf");
         }
     }
 }

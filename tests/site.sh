@@ -20,6 +20,7 @@ check cases /Start/Cases/77 '' 'customerId: "77"' 'formId: ""' 'refId: ""'
 check form /Start/Form/78/f2 '' 'customerId: "78"' 'formId: "f2"' 'previewId: null'
 check preview '/Start/Form/79/f3?preview=1' '' 'formId: null' 'previewId: "f3"'
 check cookies /Start/Cases/1 'css=http://c/a.css; js=http://c/a.js' 'href="http://c/a.css"' 'src="http://c/a.js"'
+check pdf /Start/Pdf/55/x9 '' 'src="http://127.0.0.1:8080/api/pdf/55/x9"'
 kill $pid; wait $pid
 alt=$(mktemp -d); cp -r src/. $alt
 sed -i -e 's|/api"|/api/"|; s|"k24ClientUrl" value=""|"k24ClientUrl" value="http://k/c"|' \
@@ -28,6 +29,7 @@ serve $alt
 check client-url-first /Start/Cases/1 'css=http://c/a.css; js=http://c/a.js' 'href="http://k/c/k247.min.css?ver=' 'src="http://k/c/k247.min.js?ver='
 check flags /Start/Cases/1 '' 'hideHeader: true' 'hideFooter: false'
 check api-slash-kept /Start/Cases/1 '' 'apiUrl: "http://127.0.0.1:8080/api/"'
+check pdf-api-slash /Start/Pdf/55/x9 '' 'src="http://127.0.0.1:8080/api/pdf/55/x9"'
 kill $pid; wait $pid; rm -rf $alt
 echo "$pass passed, $fail failed"
 ((fail == 0))
