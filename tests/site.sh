@@ -3,7 +3,7 @@ cd "$(dirname "$0")/.."
 pass=0 fail=0 site=http://127.0.0.1:8080
 serve() # site folder
 {
-    bash start.sh "$1" > /dev/null & pid=$!
+    bash start.sh "$1" &> /dev/null & pid=$!
     for i in $(seq 120); do curl -sf -o /dev/null $site/Start/Cases/0 && return; sleep 1; done
 }
 check() # name, url, cookies, text that the page must hold...
