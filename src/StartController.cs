@@ -69,14 +69,14 @@ namespace Kommune247.Controllers
             }
             else
             {
-                // check the cookies
+                // check the cookies, which may only point inside this site
                 var cssurl = Request.Cookies.Get("css")?.Value;
-                if (string.IsNullOrWhiteSpace(cssurl))
+                if (string.IsNullOrWhiteSpace(cssurl) || !cssurl.StartsWith(ViewBag.siteroot + "/"))
                 {
                     cssurl = ViewBag.siteroot + "/prod/k247.min.css?ver=" + version;
                 }
                 var jsurl = Request.Cookies.Get("js")?.Value;
-                if (string.IsNullOrWhiteSpace(jsurl))
+                if (string.IsNullOrWhiteSpace(jsurl) || !jsurl.StartsWith(ViewBag.siteroot + "/"))
                 {
                     jsurl = ViewBag.siteroot + "/prod/k247.min.js?ver=" + version;
                 }

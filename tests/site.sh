@@ -19,7 +19,7 @@ check index '/Start/Index/1234?formId=f1&refId=r9' '' 'customerId: "1234"' 'form
 check cases /Start/Cases/77 '' 'customerId: "77"' 'formId: ""' 'refId: ""'
 check form /Start/Form/78/f2 '' 'customerId: "78"' 'formId: "f2"' 'previewId: null'
 check preview '/Start/Form/79/f3?preview=1' '' 'formId: null' 'previewId: "f3"'
-check cookies /Start/Cases/1 'css=http://c/a.css; js=http://c/a.js' 'href="http://c/a.css"' 'src="http://c/a.js"'
+check cookies /Start/Cases/1 "css=$site/dev/a.css; js=http://c/a.js" "href=\"$site/dev/a.css\"" "src=\"$site/prod/k247.min.js?ver="
 check pdf /Start/Pdf/55/x9 '' 'src="http://127.0.0.1:8080/api/pdf/55/x9"'
 kill $pid; wait $pid
 alt=$(mktemp -d); cp -r src/. $alt
